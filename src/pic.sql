@@ -1,0 +1,1 @@
+create table pic (picName nvarchar(50));

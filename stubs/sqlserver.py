@@ -31,8 +31,8 @@ def serve(conn):
 		elif kind == 0x10:
 			name = 'sqlite'.encode('utf-16-le')
 			ack = b'\x01' + struct.pack('>I', 0x74000004) + bytes([len(name) // 2]) + name + bytes(4)
-			collation = struct.pack('<HBB', 8, 7, 5) + bytes.fromhex('0904d00034') + b'\x00'
-			reply(conn, b'\xad' + struct.pack('<H', len(ack)) + ack + b'\xe3' + collation + done(0, 0))
+			envchange = b'\xe3' + struct.pack('<HBB', 8, 7, 5) + bytes.fromhex('0904d00034') + b'\x00'
+			reply(conn, b'\xad' + struct.pack('<H', len(ack)) + ack + envchange + done(0, 0))
 		elif kind == 3:
 			pos = struct.unpack('<I', data[:4])[0] + 6
 			params = []

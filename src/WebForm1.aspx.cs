@@ -72,25 +72,25 @@ namespace Mytest01
 
 
 			//取得源文件名
-			string str = fUpfile.PostedFile.FileName;
-			string str2 = str.Substring(str.LastIndexOf("."));
+			string fileName = fUpfile.PostedFile.FileName;
+			string fileExt = fileName.Substring(fileName.LastIndexOf("."));
 			
 			//保存文件
 			HttpPostedFile postfile = fUpfile.PostedFile ;
-			postfile.SaveAs(Server.MapPath("upload")+"\\"+randNum+randNum2+str2);
+			postfile.SaveAs(Server.MapPath("upload")+"\\"+randNum+randNum2+fileExt);
 
 			SqlConnection cn;
 			cn = DB.createConnection(); //调用连接数据库
 			cn.Open();
 			SqlCommand dcmd = new SqlCommand("insert into pic(picName) values(@picName)", cn); //插入数据库sql语句
-			dcmd.Parameters.Add(new SqlParameter("@picName", randNum.ToString()+randNum2+str2));
+			dcmd.Parameters.Add(new SqlParameter("@picName", randNum.ToString()+randNum2+fileExt));
 			dcmd.ExecuteNonQuery(); //执行插入方法
 			
 			cn.Close();
 
 			//计算文件大小，并显示
 			float size = fUpfile.PostedFile.ContentLength/1024;
-			lblMessage.Text="上传成功，文件路径是<br>http://localhost/Mytest01/upload/"+randNum+randNum2+str2+"<br>文件大小是："+size+" KB";
+			lblMessage.Text="上传成功，文件路径是<br>http://localhost/Mytest01/upload/"+randNum+randNum2+fileExt+"<br>文件大小是："+size+" KB";
 			
 
 		}

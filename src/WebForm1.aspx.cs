@@ -23,8 +23,7 @@ namespace Mytest01
 		/// <returns>返回一SqlConnection对象</returns>
 		static public SqlConnection createConnection()
 		{
-			SqlConnection cn = new SqlConnection("server=.;database=pic;uid=sa;pwd=PASSWORD_PLACEHOLDER;"); //连接数据库
-			return ( cn );
+			return new SqlConnection("server=.;database=pic;uid=sa;pwd=PASSWORD_PLACEHOLDER;"); //连接数据库
 		}
 	}
 
@@ -76,8 +75,7 @@ namespace Mytest01
 			string fileExt = fileName.Substring(fileName.LastIndexOf("."));
 			
 			//保存文件
-			HttpPostedFile postfile = fUpfile.PostedFile ;
-			postfile.SaveAs(Server.MapPath("upload")+"\\"+randNum+randNum2+fileExt);
+			fUpfile.PostedFile.SaveAs(Server.MapPath("upload")+"\\"+randNum+randNum2+fileExt);
 
 			SqlConnection cn;
 			cn = DB.createConnection(); //调用连接数据库

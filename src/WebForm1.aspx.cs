@@ -72,7 +72,18 @@ namespace Mytest01
 
 			//取得源文件名
 			string fileName = fUpfile.PostedFile.FileName;
-			string fileExt = fileName.Substring(fileName.LastIndexOf("."));
+			string fileExt = System.IO.Path.GetExtension(fileName);
+			if (fileName == "")
+			{
+				lblMessage.Text = "请选择要上传的文件";
+				return;
+			}
+			//服务器会执行的文件不能上传
+			if (Array.IndexOf(new string[] {".aspx", ".asmx", ".ashx", ".rem", ".soap", ".svc", ".xoml", ".xamlx"}, fileExt.ToLower()) >= 0)
+			{
+				lblMessage.Text = "不能上传此类型的文件";
+				return;
+			}
 			
 			//保存文件
 			fUpfile.PostedFile.SaveAs(Server.MapPath("upload")+"\\"+randNum+randNum2+fileExt);
@@ -80,11 +91,16 @@ namespace Mytest01
 			SqlConnection cn;
 			cn = DB.createConnection(); //调用连接数据库
 			cn.Open();
-			SqlCommand dcmd = new SqlCommand("insert into pic(picName) values(@picName)", cn); //插入数据库sql语句
-			dcmd.Parameters.Add(new SqlParameter("@picName", randNum.ToString()+randNum2+fileExt));
-			dcmd.ExecuteNonQuery(); //执行插入方法
-			
-			cn.Close();
+			try
+			{
+				SqlCommand dcmd = new SqlCommand("insert into pic(picName) values(@picName)", cn); //插入数据库sql语句
+				dcmd.Parameters.Add(new SqlParameter("@picName", randNum.ToString()+randNum2+fileExt));
+				dcmd.ExecuteNonQuery(); //执行插入方法
+			}
+			finally
+			{
+				cn.Close();
+			}
 
 			//计算文件大小，并显示
 			float size = fUpfile.PostedFile.ContentLength/1024;
